@@ -1,0 +1,209 @@
+using System;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace com.Log.plugin
+{
+    /// <summary>
+    /// Static IMGUI overlay over BaseLogSystem.StrLogInfo; OnShow must be called from an OnGUI
+    /// pass, since every GUILayout call here only works there.
+    /// </summary>
+    public class IDebug
+    {
+        static private bool bFileLog = false;
+        static private bool bConsoleLog = false;
+        static private int nSelectIndex = 0;
+        static private int  nSelectIndex_c = 0;
+        static private string[] barRes_c = { "All","warning","Info", "Error" ,"Debug","Assert" };
+        
+        /// <summary>
+        /// Read once when the class is first touched, so module tags first logged after that never
+        /// appear in the toolbar; index 0 is always "All".
+        /// </summary>
+        static string[] modelName = BaseLogSystem.ModelName();
+
+        static private Vector2 scrollPosition;
+
+        static private bool bShowLog = false;
+
+        static public void ShowLogUI(bool showLog)
+        {
+            bShowLog = showLog;
+        }
+
+        public static void OnShow()
+        {
+            // The file and console switches are pushed to the log system only while the overlay is
+            // shown, and on every GUI pass, so the toggles' defaults of false turn both outputs
+            // off the first time it opens.
+            if (bShowLog)
+            {
+                _CreateSettingUI();
+                log.LogSystem.FileLogFlag(bFileLog);
+                log.LogSystem.ConsoleLogFlag(bConsoleLog);
+                _CreateModelSector();
+            }
+        }
+        static private void _CreateModelSector()
+        {
+            // Toolbar returns the clicked index, always within modelName, so the index stays
+            // usable as long as modelName is not replaced.
+            nSelectIndex = GUILayout.Toolbar(nSelectIndex, modelName, GUILayout.Width(300), GUILayout.Height(20));
+            if (nSelectIndex < 0 && nSelectIndex > modelName.Length) return;
+            __CreateConsoleUI(modelName[nSelectIndex]);
+        }
+        static private void __CreateConsoleUI(string sModelName)
+        {
+            // The button order must match the case numbers below: 0 All, 1 warning, 2 Info, 3
+            // Error, 4 Debug, 5 Assert.
+            nSelectIndex_c = GUILayout.Toolbar(nSelectIndex_c, barRes_c, GUILayout.Width(Screen.width), GUILayout.Height(20));
+            switch (nSelectIndex_c)
+            {
+                //全部
+                case 0:
+                    // Only the "All" tab checks PrintLog and an empty buffer; the level tabs
+                    // filter whatever the buffer holds.
+                    if (BaseLogSystem.PrintLog)
+                    {
+                        if (BaseLogSystem.StrLogInfo.Length > 0 && bShowLog)
+                        {
+                            StringBuilder sBuild = new StringBuilder();
+                            string fixedString = BaseLogSystem.StrLogInfo.ToString();
+                            // Split on '\n' leaves a trailing empty piece because every entry ends
+                            // in '\n', so the rebuilt text ends with one extra blank line.
+                            string[] strSpl = fixedString.Split('\n');
+
+                            if (sModelName != "" && sModelName != "All")  //查看某个模块
+                            {
+                                foreach (string spl in strSpl)
+                                {
+                                    // Matches the bare module name anywhere in the line, not the
+                                    // "[name]" tag, so a module called "Net" also picks up lines
+                                    // whose text merely contains "Net".
+                                    if (spl.Contains(sModelName))
+                                    {
+                                        sBuild.Append(spl);
+                                        sBuild.Append("\n");
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                foreach (string spl in strSpl)
+                                {
+                                    sBuild.Append(spl);
+                                    sBuild.Append("\n");
+                                }
+                            }
+
+                            _PrintLogText(sBuild.ToString());
+                        }
+                    }
+
+                    break;
+                case 1:
+
+                    string workStr = _GetLogText(Log_Type.LT_Warn,sModelName);
+                    _PrintLogText(workStr);
+                    break;
+                case 2:
+
+                        string tmpStr = _GetLogText(Log_Type.LT_Info, sModelName);
+                        _PrintLogText(tmpStr);
+                        break;
+                case 3:
+                        string qianStr = _GetLogText(Log_Type.LT_Error, sModelName);
+                        _PrintLogText(qianStr);
+                        break;
+                case 4:
+                    string devlogStr = _GetLogText(Log_Type.LT_Debug, sModelName);
+                    _PrintLogText(devlogStr);
+                    break;
+                case 5:
+                    string asertLogStr = _GetLogText(Log_Type.LT_Assert, sModelName);
+                    _PrintLogText(asertLogStr);
+                    break;
+
+            }
+
+        }
+        /// <summary>
+        /// Returns the buffer lines carrying the level tag, further narrowed to "[module]" unless
+        /// the module is "All"; an empty module name leaves mStr as "" which every line contains,
+        /// so it filters by level only.
+        /// </summary>
+        static private string _GetLogText(Log_Type type,string sModelName)
+        {
+            StringBuilder sBuild = new StringBuilder();
+            string fixedString = BaseLogSystem.StrLogInfo.ToString();
+            string[] strSpl = fixedString.Split('\n');
+            // An unmapped level yields "", which every line contains, so that level shows the
+            // whole buffer.
+            string typeStr = _GetLogTypeString(type);
+            string mStr = "";
+            if (sModelName != "")
+            {
+                if (sModelName == "All")
+                {
+                    foreach (string spl in strSpl)
+                    {
+                        // A substring test, so a message whose text contains "[Error]" is listed
+                        // under Error whatever its real level.
+                        if (spl.Contains(typeStr))
+                        {
+                            sBuild.Append(spl);
+                            sBuild.Append("\n");
+                        }
+                    }
+                    return sBuild.ToString();
+                }
+                mStr = "[" + sModelName + "]";
+            }
+            foreach (string spl in strSpl)
+            {
+                if (spl.Contains(typeStr) && spl.Contains(mStr))
+                {
+                    sBuild.Append(spl);
+                    sBuild.Append("\n");
+                }
+            }
+            return sBuild.ToString();
+        }
+        static private string _GetLogTypeString(Log_Type type)
+        {
+            switch(type)
+            {
+                case Log_Type.LT_Debug:
+                    return "[Debug]";
+                case Log_Type.LT_Info:
+                    return "[Info]";
+                 case Log_Type.LT_Warn:
+                    return "[Warn]";
+                  case Log_Type.LT_Error:
+                    return "[Error]";
+                  case Log_Type.LT_Assert:
+                    return "[Assert]";
+                default:
+                    return "";
+            }
+        }
+        /// <summary>
+        /// One shared scroll position serves every tab, so switching tabs keeps the old offset;
+        /// height leaves 60 pixels for the two toolbars and the setting toggles.
+        /// </summary>
+        static private void _PrintLogText(string str)
+        {
+            scrollPosition = GUILayout.BeginScrollView(scrollPosition,GUILayout.Width(Screen.width), GUILayout.Height(Screen.height - 60));
+            GUILayout.Label(str);
+            GUILayout.EndScrollView();
+        }
+        static private void _CreateSettingUI()
+        {
+            GUILayout.BeginVertical(GUILayout.Width(400), GUILayout.Height(50));
+            bFileLog = GUILayout.Toggle(bFileLog, "日志保存到文件");
+            bConsoleLog = GUILayout.Toggle(bConsoleLog, "日志打印到控制台");
+            GUILayout.EndVertical();
+        }
+    }
+}
