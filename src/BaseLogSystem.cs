@@ -237,10 +237,9 @@ namespace com.Log.plugin
                 }
                 else
                 {
-                    // No separator is inserted, so the file name is glued onto the end of the
-                    // persistentDataPath text rather than placed inside that folder; the FileTime
-                    // number makes each run's file distinct.
-                    StrLogPath = string.Format("{0}{1}{2}", Application.persistentDataPath, System.DateTime.Now.ToFileTime(), "Log.txt");
+                    // The file goes inside persistentDataPath; the FileTime number makes each
+                    // run's file distinct.
+                    StrLogPath = Path.Combine(Application.persistentDataPath, string.Format("{0}{1}", System.DateTime.Now.ToFileTime(), "Log.txt"));
                 }
 
                 if (!File.Exists(StrLogPath))
