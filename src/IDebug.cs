@@ -11,15 +11,15 @@ namespace com.Log.plugin
     /// </summary>
     public class IDebug
     {
-        static private bool bFileLog = false;
-        static private bool bConsoleLog = false;
+        static private bool bFileLog = true;
+        static private bool bConsoleLog = true;
         static private int nSelectIndex = 0;
         static private int  nSelectIndex_c = 0;
         static private string[] barRes_c = { "All","warning","Info", "Error" ,"Debug","Assert" };
         
         /// <summary>
-        /// Read once when the class is first touched, so module tags first logged after that never
-        /// appear in the toolbar; index 0 is always "All".
+        /// Read again on every pass, so module tags first logged later get their tab; index 0 is
+        /// always "All".
         /// </summary>
         static string[] modelName = BaseLogSystem.ModelName();
 
@@ -35,8 +35,7 @@ namespace com.Log.plugin
         public static void OnShow()
         {
             // The file and console switches are pushed to the log system only while the overlay is
-            // shown, and on every GUI pass, so the toggles' defaults of false turn both outputs
-            // off the first time it opens.
+            // shown, and on every GUI pass; they start on, as the log system does.
             if (bShowLog)
             {
                 _CreateSettingUI();
@@ -47,8 +46,9 @@ namespace com.Log.plugin
         }
         static private void _CreateModelSector()
         {
-            // Toolbar returns the clicked index, always within modelName, so the index stays
-            // usable as long as modelName is not replaced.
+            // Toolbar returns the clicked index, always within modelName; the list only grows, so
+            // the index stays usable when it is read again.
+            modelName = BaseLogSystem.ModelName();
             nSelectIndex = GUILayout.Toolbar(nSelectIndex, modelName, GUILayout.Width(300), GUILayout.Height(20));
             if (nSelectIndex < 0 && nSelectIndex > modelName.Length) return;
             __CreateConsoleUI(modelName[nSelectIndex]);
@@ -78,10 +78,8 @@ namespace com.Log.plugin
                             {
                                 foreach (string spl in strSpl)
                                 {
-                                    // Matches the bare module name anywhere in the line, not the
-                                    // "[name]" tag, so a module called "Net" also picks up lines
-                                    // whose text merely contains "Net".
-                                    if (spl.Contains(sModelName))
+                                    // Matches the "[name]" tag, as _GetLogText does.
+                                    if (spl.Contains("[" + sModelName + "]"))
                                     {
                                         sBuild.Append(spl);
                                         sBuild.Append("\n");

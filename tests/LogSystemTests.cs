@@ -23,7 +23,7 @@ public class LogSystemTests
         return captured.ToString();
     }
 
-    static string LogFiles()
+    internal static string LogFiles()
     {
         return string.Concat(Directory.GetFiles(Application.persistentDataPath, "*Log.txt").Select(f =>
         {
