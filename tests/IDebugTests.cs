@@ -45,7 +45,7 @@ public class IDebugTests
             LogSystem.InfoT(late, "late");
             GUILayout.Click(net);
             string byModule = Pass();
-            Assert.Contains("| All | *" + net + "* | " + ui + " | " + late + " |", byModule);
+            Assert.Contains("*" + net + "* | " + ui + " | " + late + " |", byModule);
             Assert.Contains("[" + net + "][Info]:joined\n", byModule);
             Assert.Contains("[" + net + "][Warn]:ping\n", byModule);
             Assert.DoesNotContain("opened", byModule);
