@@ -36,8 +36,8 @@ namespace com.Log.plugin
         /// </summary>
         static int VisualLogMaxLen = 8192;	//可视化日志的大小
         static int VisualLogMinLen = 2048;	//可视化日志的大小
-        static bool bEnableFileLog = true;
-        static bool bEnableConsoleLog = true;
+        static internal bool bEnableFileLog = true;
+        static internal bool bEnableConsoleLog = true;
 
         static StreamWriter streamWriter = null;
 
@@ -137,8 +137,8 @@ namespace com.Log.plugin
             }
             LastMsg = msg;
 
-            // When PrintLog is false only errors reach the console, and nothing goes to the buffer
-            // or the file.
+            // When PrintLog is false only errors reach the console, while it is enabled, and nothing
+            // goes to the buffer or the file.
             if (PrintLog) 
             {
                 //写入到可视化的Log文件
@@ -198,7 +198,7 @@ namespace com.Log.plugin
             }
             else  //发布环境下查打logError
             {
-                if (CheckFlag((int)Log_Flag.ConsoleLog) && IsEditor)
+                if (bEnableConsoleLog && CheckFlag((int)Log_Flag.ConsoleLog) && IsEditor)
                 {
                    if(type == Log_Type.LT_Error)
                     {

@@ -34,8 +34,8 @@ namespace com.Log.plugin
 
         public static void OnShow()
         {
-            // The file and console switches are pushed to the log system only while the overlay is
-            // shown, and on every GUI pass; they start on, as the log system does.
+            // The file and console switches show the log system's state and are pushed back to it
+            // on every GUI pass while the overlay is shown, so a flag set elsewhere holds.
             if (bShowLog)
             {
                 _CreateSettingUI();
@@ -199,8 +199,8 @@ namespace com.Log.plugin
         static private void _CreateSettingUI()
         {
             GUILayout.BeginVertical(GUILayout.Width(400), GUILayout.Height(50));
-            bFileLog = GUILayout.Toggle(bFileLog, "日志保存到文件");
-            bConsoleLog = GUILayout.Toggle(bConsoleLog, "日志打印到控制台");
+            bFileLog = GUILayout.Toggle(BaseLogSystem.bEnableFileLog, "日志保存到文件");
+            bConsoleLog = GUILayout.Toggle(BaseLogSystem.bEnableConsoleLog, "日志打印到控制台");
             GUILayout.EndVertical();
         }
     }

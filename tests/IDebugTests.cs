@@ -59,6 +59,11 @@ public class IDebugTests
             Assert.Contains("[ ] " + FileSwitch, Pass());
             LogSystem.Info("file off " + id);
             Assert.DoesNotContain("file off " + id, LogSystemTests.LogFiles());
+
+            LogSystem.FileLogFlag(true);
+            Assert.Contains("[x] " + FileSwitch, Pass());
+            LogSystem.Info("file on elsewhere " + id);
+            Assert.Contains("file on elsewhere " + id, LogSystemTests.LogFiles());
         }
         finally
         {
