@@ -137,8 +137,8 @@ namespace com.Log.plugin
             }
             LastMsg = msg;
 
-            // When PrintLog is false only errors reach the console, while it is enabled, and nothing
-            // goes to the buffer or the file.
+            // When PrintLog is false only errors reach the console, if the console is enabled, and
+            // nothing goes to the buffer or the file.
             if (PrintLog) 
             {
                 //写入到可视化的Log文件
