@@ -102,25 +102,20 @@ namespace com.Log.plugin
                     break;
                 case 1:
 
-                    string workStr = _GetLogText(Log_Type.LT_Warn,sModelName);
-                    _PrintLogText(workStr);
+                    _PrintLogText(_GetLogText(Log_Type.LT_Warn, sModelName));
                     break;
                 case 2:
 
-                        string tmpStr = _GetLogText(Log_Type.LT_Info, sModelName);
-                        _PrintLogText(tmpStr);
+                        _PrintLogText(_GetLogText(Log_Type.LT_Info, sModelName));
                         break;
                 case 3:
-                        string qianStr = _GetLogText(Log_Type.LT_Error, sModelName);
-                        _PrintLogText(qianStr);
+                        _PrintLogText(_GetLogText(Log_Type.LT_Error, sModelName));
                         break;
                 case 4:
-                    string devlogStr = _GetLogText(Log_Type.LT_Debug, sModelName);
-                    _PrintLogText(devlogStr);
+                    _PrintLogText(_GetLogText(Log_Type.LT_Debug, sModelName));
                     break;
                 case 5:
-                    string asertLogStr = _GetLogText(Log_Type.LT_Assert, sModelName);
-                    _PrintLogText(asertLogStr);
+                    _PrintLogText(_GetLogText(Log_Type.LT_Assert, sModelName));
                     break;
 
             }
