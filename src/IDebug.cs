@@ -69,10 +69,9 @@ namespace com.Log.plugin
                         if (BaseLogSystem.StrLogInfo.Length > 0 && bShowLog)
                         {
                             StringBuilder sBuild = new StringBuilder();
-                            string fixedString = BaseLogSystem.StrLogInfo.ToString();
                             // Split on '\n' leaves a trailing empty piece because every entry ends
                             // in '\n', so the rebuilt text ends with one extra blank line.
-                            string[] strSpl = fixedString.Split('\n');
+                            string[] strSpl = BaseLogSystem.StrLogInfo.ToString().Split('\n');
 
                             if (sModelName != "" && sModelName != "All")  //查看某个模块
                             {
@@ -129,8 +128,7 @@ namespace com.Log.plugin
         static private string _GetLogText(Log_Type type,string sModelName)
         {
             StringBuilder sBuild = new StringBuilder();
-            string fixedString = BaseLogSystem.StrLogInfo.ToString();
-            string[] strSpl = fixedString.Split('\n');
+            string[] strSpl = BaseLogSystem.StrLogInfo.ToString().Split('\n');
             // An unmapped level yields "", which every line contains, so that level shows the
             // whole buffer.
             string typeStr = _GetLogTypeString(type);
