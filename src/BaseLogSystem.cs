@@ -106,16 +106,16 @@ namespace com.Log.plugin
         static public string[] ModelName()
         {
         
-            StringBuilder b1 = new StringBuilder();
-            b1.Append("All");
-            b1.Append("\n");
+            StringBuilder names = new StringBuilder();
+            names.Append("All");
+            names.Append("\n");
             for (int i = 0; i < StrModelName.Count; i++)
             {
-                b1.Append(StrModelName[i]);
-                b1.Append("\n");
+                names.Append(StrModelName[i]);
+                names.Append("\n");
             }
-            b1.Remove(b1.Length - 1,1);
-            return b1.ToString().Split('\n');
+            names.Remove(names.Length - 1,1);
+            return names.ToString().Split('\n');
         }
 
         static string LastMsg = "";
