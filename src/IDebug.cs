@@ -41,10 +41,10 @@ namespace com.Log.plugin
                 _CreateSettingUI();
                 log.LogSystem.FileLogFlag(bFileLog);
                 log.LogSystem.ConsoleLogFlag(bConsoleLog);
-                _CreateModelSector();
+                _CreateModelSelector();
             }
         }
-        static private void _CreateModelSector()
+        static private void _CreateModelSelector()
         {
             // Toolbar returns the clicked index, always within modelName; the list only grows, so
             // the index stays usable when it is read again.
